@@ -22,8 +22,7 @@ public class PlayerContrroler : MonoBehaviour
         // Axis names are suffixed with the player number, so the input manager needs entries such
         // as Horizontal1 and Horizontal2.
         Vector3 moveInput = new Vector3(Input.GetAxis("Horizontal"+playerNumber), Input.GetAxis("Vertical"+playerNumber), 0);
-        // Multiplying velocity by deltaTime makes speed depend on frame rate.
-        rb.velocity = new Vector2(moveInput.x*Time.deltaTime*velocidade, moveInput.y*Time.deltaTime*velocidade);
+        rb.velocity = new Vector2(moveInput.x*velocidade, moveInput.y*velocidade);
         // GetButton fires every frame the button is held, so Interact repeats while it is down.
         if(Input.GetButton("Submit"+playerNumber))
             Interact();
@@ -52,8 +51,7 @@ public class PlayerContrroler : MonoBehaviour
     }
     Collider2D FindNearestObject(){
 
-    // Radius is fixed at 2 and does not use interaction_radios.
-    Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, 2f);
+    Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, interaction_radios);
     Collider2D closest = null;
     float minDist = Mathf.Infinity;
     for (int i=0; i<colliders.Length; i++)
