@@ -26,7 +26,8 @@ public class ItemConsumer : MonoBehaviour
     }
 
     /// <summary>
-    /// Always returns -1: the delivered item is used up whether it matches or not.
+    /// Returns -1 once an item is delivered: it is used up whether it matches or not. An ignored
+    /// delivery hands the item back.
     /// </summary>
     public int Interact(int item_index){
         // Deliveries are ignored when nothing is requested or an animation is still running.
@@ -39,8 +40,9 @@ public class ItemConsumer : MonoBehaviour
                 StartCoroutine(DestroyItem(item_index));
                 Debug.Log("Item wrong delivered");
             }
+            return -1;
         }
-        return -1;
+        return item_index;
     }
 
     public void RequireItem(int item_index){

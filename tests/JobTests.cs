@@ -107,7 +107,7 @@ public class JobTests
     }
 
     [Fact]
-    public void WrongOrUnrequestedItemIsUsedUpAndTheRequestStays()
+    public void WrongItemIsUsedUpAndTheRequestStaysAnUnrequestedOneStaysInHand()
     {
         Run("click Play", "wait 0.02");
         Find("Consumer0").GetComponent<ItemConsumer>().RequireItem(2);
@@ -119,7 +119,8 @@ public class JobTests
         Assert.Equal("item2", Shown("Consumer0"));
         Stand("Consumer1", 0);
         Run("press Submit1");
-        Assert.Equal("", Shown("Consumer1") + Shown("Player1"));
+        Assert.Equal("", Shown("Consumer1"));
+        Assert.Equal("item0", Shown("Player1"));
     }
 
     [Fact]
