@@ -4,9 +4,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Each test plays the scenes that the start registers, with the start's own typed commands.</summary>
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Input.ResetInputAxes();
         Time.timeScale = 1f;
